@@ -135,8 +135,7 @@ namespace GangModV1
                 action_enabled = true;
                 current_action = "Laying";
 
-                // Shown as "Lay", but the scenario used is the leaning one.
-                Function.Call(Hash.TASK_START_SCENARIO_IN_PLACE, Game.Player.Character.Handle, "WORLD_HUMAN_LEANING", 0, true);
+                Function.Call(Hash.TASK_START_SCENARIO_IN_PLACE, Game.Player.Character.Handle, "WORLD_HUMAN_SUNBATHE_BACK", 0, true);
                 emote_menu.Visible = false;
                 
             };

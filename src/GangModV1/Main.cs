@@ -258,9 +258,7 @@ namespace GangModV1
                     {
                         continue;
                     }
-                    // The relationship hash is read as uint but compared with int hashes. Both
-                    // sides widen to long, so a hash with its high bit set never matches here.
-                    uint groupId = Function.Call<uint>(Hash.GET_PED_RELATIONSHIP_GROUP_HASH, ped.Handle);
+                    int groupId = Function.Call<int>(Hash.GET_PED_RELATIONSHIP_GROUP_HASH, ped.Handle);
                     if (groupId == ballasRelationshipGroup || groupId == familyRelationshipGroup || groupId == mexicanRelationshipGroup)
                     {
                         ped.BlockPermanentEvents = false;

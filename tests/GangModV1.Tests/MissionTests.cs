@@ -1,0 +1,86 @@
+using System.Linq;
+using System.Windows.Forms;
+using GTA;
+using LS_FactionWarfare;
+using Xunit;
+
+namespace GangModV1.Tests
+{
+    /// <summary>
+    /// The gang contact's mission and the LSPD riot that follows a pass.
+    /// </summary>
+    public class MissionTests : ModTest
+    {
+        void StartAtContact()
+        {
+            Join();
+            Player.Position = Mission.npc.Position;
+            domain.Frame();
+            domain.Key(Keys.E);
+        }
+
+        void Pass()
+        {
+            Mission.m1.Health = 0;
+            Mission.managers.ForEach(m => m.Health = 0);
+            domain.Frame();
+        }
+
+        [Fact]
+        public void EAtTheContactStartsTheMission()
+        {
+            StartAtContact();
+            Assert.Contains("[help] Press ~INPUT_CONTEXT~ To Start Mission", Said);
+            Assert.True(Mission.already);
+            Assert.Equal("Target", Mission.m1.AttachedBlip.Name);
+            Assert.Equal(3, Mission.managers.Count);
+            Assert.All(Mission.managers, m => Assert.True(m.IsInCombatAgainst(Player)));
+            Assert.Equal(2, Mission.vhs.Count(v => v.IsSirenActive));
+            Assert.Equal(2, Mission.cops.Count(c => c.IsInCombatAgainst(Player) && !c.IsInVehicle()));
+            Assert.Equal(2, Mission.homeis.Count(h => h.PedGroup == Player.PedGroup && h.AttachedBlip != null));
+        }
+
+        [Fact]
+        public void PassingStartsTheRiotWhichEndsWithTheLastOfficer()
+        {
+            StartAtContact();
+            Ped manager = Mission.managers[0];
+            manager.Health = 0;
+            domain.Frame();
+            Assert.DoesNotContain(manager, Mission.managers);
+            Assert.True(Mission.already && Mission.m1 != null);
+
+            Pass();
+            Assert.Contains("[ticker] ~g~Mission passed", Said);
+            Assert.Null(Mission.m1);
+            Assert.Empty(Mission.managers.Concat(Mission.cops).Concat(Mission.homeis));
+            Assert.Empty(Mission.vhs);
+            Assert.True(Mission.already && RiotingMission.IsMissionPlaying);
+            Assert.Equal(21, RiotingMission.COPS.Count(c => c.AttachedBlip != null));
+
+            RiotingMission.COPS[3].Task.Combat(Player);
+            domain.Frame();
+            Assert.All(RiotingMission.COPS, c => Assert.True(c.IsInCombatAgainst(Player)));
+
+            domain.Key(Keys.E);
+            Assert.Contains("[ticker] ~r~A mission is already running", Said);
+
+            RiotingMission.COPS.ForEach(c => c.Health = 0);
+            domain.Frame();
+            Assert.Contains("[ticker] ~g~Riot ended, lspd has been deafeted", Said);
+            Assert.False(Mission.already || RiotingMission.IsMissionPlaying);
+        }
+
+        [Fact]
+        public void ThePlayersDeathFailsTheMission()
+        {
+            StartAtContact();
+            Ped homie = Mission.homeis[0];
+            Player.Health = 0;
+            domain.Frame();
+            Assert.Contains("[ticker] ~r~Mission failed", Said);
+            Assert.False(Mission.already || RiotingMission.IsMissionPlaying);
+            Assert.True(homie.PedGroup == null && !homie.IsPersistent);
+        }
+    }
+}
