@@ -42,6 +42,16 @@ namespace GangModV1
         private void OnTick(object sender, EventArgs e)
         {
             pool.Process();
+
+            // As with the emote menu, Rcs wins when both menus are visible.
+            if (Rcs.Visible)
+            {
+                Main.mainMenu.Visible = false;
+            }
+            else if (Main.mainMenu.Visible)
+            {
+                Rcs.Visible = false;
+            }
         }
 
         private void OnKeyDown(object sender, KeyEventArgs e)

@@ -71,6 +71,7 @@ static class Program
             case "weapon":
                 bool selected = player.Weapons.Select((WeaponHash)Enum.Parse(typeof(WeaponHash), name, true));
                 Console.WriteLine("[player] weapon " + (selected ? player.Weapons.Current.Hash.ToString() : name + " not carried"));
+                domain.Frame();
                 break;
             case "spawn":
                 World.CreatePed(new Model(name), new Vector3(number(2), number(3), number(4)), 0f).IsPersistent = false;

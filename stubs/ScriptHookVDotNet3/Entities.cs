@@ -133,7 +133,8 @@ namespace GTA
 
         internal void SetTask(string type, string task, Ped target = null)
         {
-            if (task != CurrentTask)
+            // An animation is shown each time it is played, even when it is the same one.
+            if (task != CurrentTask || type == "SCRIPT_TASK_PLAY_ANIM")
             {
                 GameState.Print("task", "#" + Handle + " " + (task ?? "none"));
             }
