@@ -231,39 +231,6 @@ namespace GangModV1
                         }
                     }
                 }
-                showMarker = true;
-                respect_ballas = false;
-                respect_families = false;
-                respect_vagos = false;
-                in_gang = false;
-                // The gang lists are emptied only after every blip in them has been deleted.
-                // Clearing them first would leave map blips that nothing points to any more.
-                GangBlips.Clear();
-                allBlips.Clear();
-                // The join point blip is recreated so the player can join a gang again, using the
-                // same position as the marker drawn in OnTick.
-                Blip startBlip = World.CreateBlip(new Vector3(0.4408f, -1824.528f, 29.5366f));
-                startBlip.Sprite = (BlipSprite)140;
-                startBlip.Color = (BlipColor)37;
-                startBlip.Name = "Start - Gang";
-                GangBlips.Add(startBlip);
-                //count block count of player squad member and turn flag to false so decision player autodecides
-                Ped[] gangmembers = World.GetAllPeds();
-                if (gangmembers == null)
-                { return; }
-                foreach (Ped ped in gangmembers)
-                {
-                    //If there's no ped then go to the next spot
-                    if (ped == null || !ped.Exists() || ped.IsDead || (ped == Game.Player.Character))
-                    {
-                        continue;
-                    }
-                    int groupId = Function.Call<int>(Hash.GET_PED_RELATIONSHIP_GROUP_HASH, ped.Handle);
-                    if (groupId == ballasRelationshipGroup || groupId == familyRelationshipGroup || groupId == mexicanRelationshipGroup)
-                    {
-                        ped.BlockPermanentEvents = false;
-                    }
-                }
                 // Each recruit is released to the world: removed from the player's group, made
                 // non-persistent, set to wander and marked no longer needed, so the game can
                 // despawn it.
@@ -298,6 +265,39 @@ namespace GangModV1
                 // The list is cleared after release, so OnTick stops issuing follow tasks to these
                 // peds.
                 recruited.Clear();
+                showMarker = true;
+                respect_ballas = false;
+                respect_families = false;
+                respect_vagos = false;
+                in_gang = false;
+                // The gang lists are emptied only after every blip in them has been deleted.
+                // Clearing them first would leave map blips that nothing points to any more.
+                GangBlips.Clear();
+                allBlips.Clear();
+                // The join point blip is recreated so the player can join a gang again, using the
+                // same position as the marker drawn in OnTick.
+                Blip startBlip = World.CreateBlip(new Vector3(0.4408f, -1824.528f, 29.5366f));
+                startBlip.Sprite = (BlipSprite)140;
+                startBlip.Color = (BlipColor)37;
+                startBlip.Name = "Start - Gang";
+                GangBlips.Add(startBlip);
+                //count block count of player squad member and turn flag to false so decision player autodecides
+                Ped[] gangmembers = World.GetAllPeds();
+                if (gangmembers == null)
+                { return; }
+                foreach (Ped ped in gangmembers)
+                {
+                    //If there's no ped then go to the next spot
+                    if (ped == null || !ped.Exists() || ped.IsDead || (ped == Game.Player.Character))
+                    {
+                        continue;
+                    }
+                    int groupId = Function.Call<int>(Hash.GET_PED_RELATIONSHIP_GROUP_HASH, ped.Handle);
+                    if (groupId == ballasRelationshipGroup || groupId == familyRelationshipGroup || groupId == mexicanRelationshipGroup)
+                    {
+                        ped.BlockPermanentEvents = false;
+                    }
+                }
             };
             wpdraw.CheckboxChanged += (sender, e) =>
             {

@@ -113,6 +113,7 @@ namespace GangModV1.Tests
             Assert.False(Main.in_gang || Main.respect_ballas || car.Exists() || contact.Exists());
             Assert.Empty(Main.recruited);
             Assert.False(homie.IsPersistent || homie.PedGroup != null || homie.AttachedBlip != null);
+            Assert.Equal(Group("AMBIENT_GANG_BALLAS"), homie.RelationshipGroup.Hash);
             Assert.Equal("Start - Gang", Assert.Single(GameState.Blips).Name);
             Assert.Equal(2, GameState.Relationships[System.Tuple.Create(Player.RelationshipGroup.Hash, Group("AMBIENT_GANG_BALLAS"))]);
         }
