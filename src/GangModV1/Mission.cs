@@ -28,7 +28,10 @@ namespace GangModV1
             KeyDown += OnKeyDown;
         }
 
-        static List<Model> GangModels()
+        /// <summary>
+        /// The model list in Main of the gang the player joined.
+        /// </summary>
+        internal static List<Model> GangModels()
         {
             return Main.respect_ballas ? Main.ballasPedModels : Main.respect_families ? Main.famPedModels : Main.vagosPedModels;
         }

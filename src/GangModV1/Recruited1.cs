@@ -3,7 +3,6 @@ using LemonUI;
 using GTA.Native;
 using GTA.UI;
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 using LemonUI.Menus;
 
@@ -64,7 +63,6 @@ namespace GangModV1
                 Notification.PostTicker("~r~You are not in gang to perfom this action", true, true);
                 return;
             }
-            List<Model> models = Main.respect_ballas ? Main.ballasPedModels : Main.respect_families ? Main.famPedModels : Main.vagosPedModels;
             string group = Main.respect_ballas ? "AMBIENT_GANG_BALLAS" : Main.respect_families ? "AMBIENT_GANG_FAMILY" : "AMBIENT_GANG_MEXICAN";
             if (Main.recruited.Contains(ped))
             {
@@ -77,7 +75,7 @@ namespace GangModV1
                 Main.recruited.Remove(ped);
                 Notification.PostTicker("~r~Homie dismissed", true, true);
             }
-            else if (models.Contains(ped.Model))
+            else if (Mission.GangModels().Contains(ped.Model))
             {
                 ped.IsPersistent = true;
                 ped.Task.ClearAll();
