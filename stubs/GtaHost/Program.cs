@@ -66,7 +66,20 @@ static class Program
                 break;
             case "goto":
                 player.Position = new Vector3(number(1), number(2), number(3));
+                if (player.CurrentVehicle != null)
+                {
+                    player.CurrentVehicle.Position = player.Position;
+                }
                 Console.WriteLine("[player] at " + player.Position);
+                break;
+            case "enter":
+                player.CurrentVehicle = name == "none" ? null : GameState.Find<Vehicle>(int.Parse(name)) ?? throw new FormatException();
+                if (player.CurrentVehicle != null)
+                {
+                    player.Position = player.CurrentVehicle.Position;
+                }
+                Console.WriteLine("[player] " + (player.CurrentVehicle != null ? "drives #" + player.CurrentVehicle.Handle : "on foot"));
+                domain.Frame();
                 break;
             case "weapon":
                 bool selected = player.Weapons.Select((WeaponHash)Enum.Parse(typeof(WeaponHash), name, true));
@@ -74,7 +87,12 @@ static class Program
                 domain.Frame();
                 break;
             case "spawn":
-                World.CreatePed(new Model(name), new Vector3(number(2), number(3), number(4)), 0f).IsPersistent = false;
+                Ped spawned = World.CreatePed(new Model(name), new Vector3(number(2), number(3), number(4)), 0f);
+                spawned.IsPersistent = false;
+                if (words.Length > 5)
+                {
+                    spawned.RelationshipGroup = GameState.Hash(words[5]);
+                }
                 break;
             case "aim":
                 Game.Player.TargetedEntity = name == "none" ? null : GameState.Entities.Single(e => e.Handle == int.Parse(name));

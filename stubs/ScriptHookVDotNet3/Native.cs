@@ -36,7 +36,10 @@ namespace GTA.Native
         public static implicit operator InputArgument(Entity value) => new InputArgument(value);
         public static implicit operator InputArgument(Player value) => new InputArgument(value);
 
-        internal int Int => unchecked((int)Convert.ToInt64(Value));
+        /// <summary>
+        /// An entity is handed to a native as its handle.
+        /// </summary>
+        internal int Int => Value is Entity ? ((Entity)Value).Handle : unchecked((int)Convert.ToInt64(Value));
         internal Ped Ped => Value as Ped ?? GameState.Find<Ped>(Int);
     }
 
@@ -84,7 +87,11 @@ namespace GTA.Native
                     Ped asked = a[0].Ped;
                     return asked.TaskType == null ? 3 : GameState.Hash(asked.TaskType) == a[1].Int ? 1 : 7;
                 case Hash.TASK_COMBAT_PED:
-                    a[0].Ped.Task.Combat(a[1].Ped);
+                    // A combat task at something that is no ped gives no task.
+                    if (a[1].Ped != null)
+                    {
+                        a[0].Ped.Task.Combat(a[1].Ped);
+                    }
                     return null;
                 case Hash.SET_WEAPON_ANIMATION_OVERRIDE:
                     a[0].Ped.WeaponAnimation = GameState.Name(a[1].Int);

@@ -66,6 +66,19 @@ namespace GangModV1.Tests
         }
 
         [Fact]
+        public void EDuringChangeCharacterDoesNothing()
+        {
+            OpenSelection();
+            Choose(0);
+            output.GetStringBuilder().Clear();
+            domain.Key(Keys.E);
+            domain.Frame();
+            Assert.DoesNotContain("[fade]", Said);
+            Assert.DoesNotContain("To Enter", Said);
+            Assert.False(CharacterChoice.mainMenu.Visible);
+        }
+
+        [Fact]
         public void MenuKeyFromTheIniTogglesTheGangMenuOnlyInAGang()
         {
             Assert.Equal(Keys.F7, ScriptSettings.Load("scripts\\GangModV1.ini").GetValue("Settings", "MenuKey", Keys.None));
