@@ -95,14 +95,14 @@ static class Program
                 }
                 break;
             case "aim":
-                Game.Player.TargetedEntity = name == "none" ? null : GameState.Entities.Single(e => e.Handle == int.Parse(name));
+                Game.Player.TargetedEntity = name == "none" ? null : GameState.Find<Entity>(int.Parse(name)) ?? throw new FormatException();
                 Console.WriteLine("[player] aims at " + (Game.Player.TargetedEntity?.ToString() ?? "nothing"));
                 break;
             case "fight":
                 GameState.Find<Ped>(int.Parse(name)).Task.Combat(player);
                 break;
             case "kill":
-                Entity victim = GameState.Entities.Single(e => e.Handle == int.Parse(name));
+                Entity victim = GameState.Find<Entity>(int.Parse(name)) ?? throw new FormatException();
                 victim.Health = 0;
                 Console.WriteLine("[dead] " + victim);
                 if (victim == player)
