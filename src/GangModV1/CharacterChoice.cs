@@ -115,7 +115,6 @@ namespace GangModV1
                 Function.Call(Hash.CHANGE_PLAYER_PED, Game.Player, currentPed, true, true); // player switch
                 currentPed.IsPersistent = true;
                 character.Delete();
-                currentPed.Delete();
 
                 // Cleared right after the swap, so the later currentPed null checks are always
                 // false in this handler.
@@ -198,7 +197,6 @@ namespace GangModV1
                 Function.Call(Hash.CHANGE_PLAYER_PED, Game.Player, currentPed, true, true); // player switch
                 currentPed.IsPersistent = true;
                 character.Delete();
-                currentPed.Delete();
 
                 currentPed = null;
 
@@ -274,7 +272,6 @@ namespace GangModV1
                 Function.Call(Hash.CHANGE_PLAYER_PED, Game.Player, currentPed, true, true); // player switch
                 currentPed.IsPersistent = true;
                 character.Delete();
-                currentPed.Delete();
 
                 currentPed = null;
 

@@ -61,7 +61,7 @@ namespace GTA
                     set.Add((string)pairs[i + 1]);
                 }
             }
-            set.AddRange(new[] { IsDead ? "dead" : null, IsPersistent ? "persistent" : null,
+            set.AddRange(new[] { deleted ? "deleted" : null, IsDead ? "dead" : null, IsPersistent ? "persistent" : null,
                 IsInvincible ? "invincible" : null, IsPositionFrozen ? "frozen" : null }.Where(s => s != null));
             return " [" + string.Join(",", set) + "]" + (AttachedBlip != null ? " blip \"" + AttachedBlip.Name + "\"" : "");
         }
@@ -118,17 +118,6 @@ namespace GTA
         internal void Join(PedGroup pedGroup)
         {
             group = pedGroup;
-        }
-
-        /// <summary>
-        /// Deleting the player's own ped leaves it in place, as in the game.
-        /// </summary>
-        public override void Delete()
-        {
-            if (this != Game.Player.Character)
-            {
-                base.Delete();
-            }
         }
 
         internal void SetTask(string type, string task, Ped target = null)

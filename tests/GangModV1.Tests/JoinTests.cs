@@ -48,6 +48,13 @@ namespace GangModV1.Tests
             Assert.Equal(5, GameState.Relationships[Tuple.Create(player, Group("AMBIENT_GANG_MEXICAN"))]);
         }
 
+        [Theory, InlineData(0), InlineData(1), InlineData(2)]
+        public void StartKeepsThePlayersNewPed(int gang)
+        {
+            Join(gang);
+            Assert.True(Main.in_gang && Player.Exists() && GameState.Entities.Contains(Player));
+        }
+
         [Fact]
         public void ExitGivesCameraRadarAndControlBack()
         {
