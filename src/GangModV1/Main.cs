@@ -588,12 +588,12 @@ namespace GangModV1
             if (Game.Player.Character.IsDead && in_gang == true && IsPlrDie == false)
             {
                 IsPlrDie = true;
-                if (Screen.IsFadedOut || Screen.IsFadingOut)
-                {
-                    // Fading in here keeps the death screen from staying black.
-                    Screen.FadeIn(2000);
-                    IsPlrDie = false;
-                }
+            }
+            if (IsPlrDie && (Screen.IsFadedOut || Screen.IsFadingOut))
+            {
+                // Fading in here keeps the death screen from staying black.
+                Screen.FadeIn(2000);
+                IsPlrDie = false;
             }
             //Respects And All
             if (respect_ballas == true && in_gang == true)

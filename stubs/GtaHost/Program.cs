@@ -107,6 +107,8 @@ static class Program
                 Console.WriteLine("[dead] " + victim);
                 if (victim == player)
                 {
+                    // The game fades the screen out some time after the death, not on its frame.
+                    domain.Frame();
                     GTA.UI.Screen.FadeOut(3000);
                 }
                 break;

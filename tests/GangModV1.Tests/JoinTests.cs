@@ -109,6 +109,12 @@ namespace GangModV1.Tests
             Screen.FadeOut(3000);
             domain.Frame();
             Assert.False(Screen.IsFadingOut || Screen.IsFadedOut);
+
+            // A fade-out that starts frames after the death is faded back in too.
+            domain.Frame();
+            Screen.FadeOut(3000);
+            domain.Frame();
+            Assert.False(Screen.IsFadingOut || Screen.IsFadedOut);
         }
 
         [Fact]
