@@ -648,15 +648,14 @@ namespace GangModV1
                         if (ped.IsInCombatAgainst(player))
                         {
                             ped.Task.ClearAll();
-                            // A break here stops the scan for this tick, so members after the
-                            // first one in combat against the player or fleeing get no combat task
-                            // until a later tick.
-                            break;
+                            // Only this member is skipped; the members after it still get their
+                            // combat task on this tick.
+                            continue;
                         }
                         if (ped.IsFleeing)
                         {
                             ped.Task.ClearAll();
-                            break;
+                            continue;
                         }
                         ped.Accuracy = 75;
                         Entity targetedEntity = Game.Player.TargetedEntity;
