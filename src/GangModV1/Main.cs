@@ -141,7 +141,7 @@ namespace GangModV1
 
                 // The gang vehicle's blip is deleted before the vehicle itself, so no marker is
                 // left behind on the map.
-                if (VehicleSpawn.vh != null && !VehicleSpawn.vh.IsDead)
+                if (VehicleSpawn.vh != null)
                 {
                     if (VehicleSpawn.vh.AttachedBlip != null)
                     {
