@@ -34,6 +34,10 @@ namespace LS_FactionWarfare
         /// OnAborted both work from this list.
         /// </summary>
         public static List<Ped> COPS = new List<Ped>();
+        /// <summary>
+        /// The riot vans, released when the riot ends and deleted when the script is aborted.
+        /// </summary>
+        public static List<Vehicle> VANS = new List<Vehicle>();
         public RiotingMission()
         {
             Aborted += OnAborted;
@@ -41,7 +45,7 @@ namespace LS_FactionWarfare
         }
         /// <summary>
         /// Cleanup when the script is aborted: removes the station blip and every tracked officer
-        /// so no mission entities stay behind.
+        /// and van so no mission entities stay behind.
         /// </summary>
         private void OnAborted(object sender, EventArgs e)
         {
@@ -57,6 +61,11 @@ namespace LS_FactionWarfare
                 }
                 COPS.Clear();
             }
+            foreach (var van in VANS)
+            {
+                van.Delete();
+            }
+            VANS.Clear();
         }
 
         /// <summary>
@@ -123,6 +132,7 @@ namespace LS_FactionWarfare
                 // only serve as cover.
                 Vehicle police = World.CreateVehicle(VehicleHash.Riot, lspd_veh_spawnpos[delay], heading[delay]);
                 police.IsSirenActive = true;
+                VANS.Add(police);
                         
                 Ped cop = police.CreatePedOnSeat(VehicleSeat.Driver, PedHash.Swat01SMY);
                 COPS.Add(cop);
@@ -182,15 +192,14 @@ namespace LS_FactionWarfare
                 {
                     Ped cop = COPS[i];
 
-                    // A null entry still reaches MarkAsNoLongerNeeded below; only the blip removal
-                    // checks for null.
+                    // A null entry, from a spawn that gave no ped, is only dropped from the list.
                     if (cop == null || !cop.Exists() || cop.IsDead)
                     {
                         // remove blip if existing
                         if (cop != null && cop.AttachedBlip != null)
                             cop.AttachedBlip.Delete();
 
-                        cop.MarkAsNoLongerNeeded();
+                        cop?.MarkAsNoLongerNeeded();
                         COPS.RemoveAt(i);
                     }
                 }
@@ -230,6 +239,11 @@ namespace LS_FactionWarfare
                 {
                     start_blip.Delete();
                 }
+                foreach (var van in VANS)
+                {
+                    van.MarkAsNoLongerNeeded();
+                }
+                VANS.Clear();
                 GangModV1.Mission.already = false;
                 IsMissionPlaying = false;
             }

@@ -129,6 +129,7 @@ namespace GangModV1.Tests
             Assert.False(GameState.ScriptCameraRendering);
             Assert.False(car.Exists());
             Assert.Empty(LS_FactionWarfare.RiotingMission.COPS);
+            Assert.DoesNotContain(GameState.Entities, v => v.Model.Equals((Model)VehicleHash.Riot));
             Assert.False(LS_FactionWarfare.RiotingMission.start_blip.Exists());
         }
     }

@@ -65,10 +65,14 @@ namespace GangModV1.Tests
             domain.Key(Keys.E);
             Assert.Contains("[ticker] ~r~A mission is already running", Said);
 
+            Vehicle[] vans = RiotingMission.VANS.ToArray();
+            Assert.Equal(7, vans.Count(v => v.IsPersistent));
             RiotingMission.COPS.ForEach(c => c.Health = 0);
+            RiotingMission.COPS.Add(null); // a spawn that gave no ped
             domain.Frame();
             Assert.Contains("[ticker] ~g~Riot ended, lspd has been deafeted", Said);
             Assert.False(Mission.already || RiotingMission.IsMissionPlaying);
+            Assert.DoesNotContain(vans, v => v.IsPersistent);
         }
 
         [Fact]
