@@ -66,7 +66,7 @@ namespace GangModV1
                     Game.Player.Character.Task.ClearAllImmediately();
                 }
                 // Unchecks Main's weapon item while the emote plays; X checks it again.
-                Main.wpdraw2.Checked = false;
+                Main.gangsterDrawItem.Checked = false;
 
 
                 Game.Player.Character.Weapons.Select(WeaponHash.Unarmed);
@@ -100,7 +100,7 @@ namespace GangModV1
                     // Clear all current tasks
                     Game.Player.Character.Task.ClearAllImmediately();
                 }
-                Main.wpdraw2.Checked = false;
+                Main.gangsterDrawItem.Checked = false;
                 Game.Player.Character.Weapons.Select(WeaponHash.Unarmed);
 
 
@@ -129,7 +129,7 @@ namespace GangModV1
                     // Clear all current tasks
                     Game.Player.Character.Task.ClearAllImmediately();
                 }
-                Main.wpdraw2.Checked = false;
+                Main.gangsterDrawItem.Checked = false;
                 Game.Player.Character.Weapons.Select(WeaponHash.Unarmed);
 
                 action_enabled = true;
@@ -174,7 +174,7 @@ namespace GangModV1
 
             if (e.KeyCode == Keys.X && action_enabled)
             {
-                Main.wpdraw2.Checked = true;
+                Main.gangsterDrawItem.Checked = true;
                 Game.Player.Character.Task.ClearAllImmediately();
 
                 action_enabled = false;

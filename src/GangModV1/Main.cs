@@ -30,10 +30,10 @@ namespace GangModV1
         /// </summary>
         public static List<Blip> allBlips = new List<Blip>();
         public static NativeMenu mainMenu = new NativeMenu("Gang Mod V1", "Manage Your Gang");
-        public static NativeCheckboxItem wpdraw;
-        public static NativeCheckboxItem wpdraw2;
-        public static NativeItem R;
-        public static NativeItem E;
+        public static NativeCheckboxItem gangsterAimItem;
+        public static NativeCheckboxItem gangsterDrawItem;
+        public static NativeItem homiesItem;
+        public static NativeItem emotesItem;
         public static NativeListItem<string> List;
         public static NativeListItem<string> List2;
         public static bool showMarker = true;
@@ -92,31 +92,31 @@ namespace GangModV1
             b1.Name = "Start - Gang";
             GangBlips.Add(b1);
             //create more instructions
-            wpdraw = new NativeCheckboxItem("Gangster Aim", "Weapon Draw ( GANG WEAPON HOLD ANIMATION )", false);
-            wpdraw2 = new NativeCheckboxItem("Gangster Draw", "Weapon Draw ( GANG WEAPON PULL OUT ANIMATION )", false);
-            R = new LemonUI.Menus.NativeItem("Control Homies >>", "Manage & Control Homies");
-            R.RightBadge = new LemonUI.Elements.ScaledTexture("commonmenu", "shop_new_star");
-            E = new LemonUI.Menus.NativeItem("Emotes >>", "Play Emotes");
-            E.RightBadge = new LemonUI.Elements.ScaledTexture("commonmenu", "shop_new_star");
+            gangsterAimItem = new NativeCheckboxItem("Gangster Aim", "Weapon Draw ( GANG WEAPON HOLD ANIMATION )", false);
+            gangsterDrawItem = new NativeCheckboxItem("Gangster Draw", "Weapon Draw ( GANG WEAPON PULL OUT ANIMATION )", false);
+            homiesItem = new LemonUI.Menus.NativeItem("Control Homies >>", "Manage & Control Homies");
+            homiesItem.RightBadge = new LemonUI.Elements.ScaledTexture("commonmenu", "shop_new_star");
+            emotesItem = new LemonUI.Menus.NativeItem("Emotes >>", "Play Emotes");
+            emotesItem.RightBadge = new LemonUI.Elements.ScaledTexture("commonmenu", "shop_new_star");
 
             var Exit = new NativeItem("~r~Leave Gang", "Leave The Gang");
 
             //Add Instructional Buttons in Menu
-            mainMenu.Add(wpdraw);
-            mainMenu.Add(wpdraw2);
-            mainMenu.Add(R);
-            mainMenu.Add(E);
+            mainMenu.Add(gangsterAimItem);
+            mainMenu.Add(gangsterDrawItem);
+            mainMenu.Add(homiesItem);
+            mainMenu.Add(emotesItem);
             mainMenu.Add(Exit);
 
             // Each submenu item hides the main menu before showing its submenu, so only one menu
             // is on screen at a time.
-            R.Activated += (sender, e) =>
+            homiesItem.Activated += (sender, e) =>
             {
                 //go to homies menu
                 mainMenu.Visible = false;
                 Recruited1.Rcs.Visible = true;
             };
-            E.Activated += (sender, e) =>
+            emotesItem.Activated += (sender, e) =>
             {
                 //go to emotes menu
                 mainMenu.Visible = false;
@@ -299,30 +299,30 @@ namespace GangModV1
                     }
                 }
             };
-            wpdraw.CheckboxChanged += (sender, e) =>
+            gangsterAimItem.CheckboxChanged += (sender, e) =>
             {
                 // The checkbox reverts itself when the player is not in a gang, so the animation
                 // flag can only be turned on while in a gang.
                 if (in_gang == false)
                 {
                     GTA.UI.Notification.PostTicker("~r~You are not in gang to perfom this action", true, true);
-                    wpdraw.Checked = false;
+                    gangsterAimItem.Checked = false;
                     return;
                 }
-                if (wpdraw.Checked)
+                if (gangsterAimItem.Checked)
                     GangAimDraw.aim_enable = true;
                 else
                     GangAimDraw.aim_enable = false;
             };
-            wpdraw2.CheckboxChanged += (sender, e) =>
+            gangsterDrawItem.CheckboxChanged += (sender, e) =>
             {
                 if (in_gang == false)
                 {
                     GTA.UI.Notification.PostTicker("~r~You are not in gang to perfom this action", true, true);
-                    wpdraw2.Checked = false;
+                    gangsterDrawItem.Checked = false;
                     return;
                 }
-                if (wpdraw2.Checked)
+                if (gangsterDrawItem.Checked)
                     GangDraw.enable_wponback = true;
                 else
                     GangDraw.enable_wponback = false;
@@ -412,8 +412,8 @@ namespace GangModV1
             Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 5, player.RelationshipGroup.Hash, mexicanRelationshipGroup);
             Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 5, mexicanRelationshipGroup, player.RelationshipGroup.Hash);
             //Start aim animations with menu enabled as visited
-            wpdraw.Checked = true;
-            wpdraw2.Checked = true;
+            gangsterAimItem.Checked = true;
+            gangsterDrawItem.Checked = true;
             mainMenu.Banner.Color = Color.FromArgb(220, 120, 0, 180);
             mainMenu.BannerText.Color = Color.White;
 
@@ -492,8 +492,8 @@ namespace GangModV1
             Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 5, player.RelationshipGroup.Hash, familyRelationshipGroup);
             Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 5, familyRelationshipGroup, player.RelationshipGroup.Hash);
             //Start aim animations with menu enabled as visited
-            wpdraw.Checked = true;
-            wpdraw2.Checked = true;
+            gangsterAimItem.Checked = true;
+            gangsterDrawItem.Checked = true;
             mainMenu.Banner.Color = Color.FromArgb(220, 230, 190, 0);
             mainMenu.BannerText.Color = Color.Black;
             //ped  and some realtime guide
@@ -570,8 +570,8 @@ namespace GangModV1
             Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 5, player.RelationshipGroup.Hash, mexicanRelationshipGroup);
             Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 5, mexicanRelationshipGroup, player.RelationshipGroup.Hash);
             //Start aim animations with menu enabled as visited
-            wpdraw.Checked = true;
-            wpdraw2.Checked = true;
+            gangsterAimItem.Checked = true;
+            gangsterDrawItem.Checked = true;
             mainMenu.Banner.Color = Color.FromArgb(220, 0, 120, 0);
             mainMenu.BannerText.Color = Color.White;
             //ped spawn and some realtime guide

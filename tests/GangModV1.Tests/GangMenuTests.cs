@@ -23,12 +23,12 @@ namespace GangModV1.Tests
             OpenEmotes();
             Choose(0);
             Assert.Equal("scenario WORLD_HUMAN_SMOKING", Player.CurrentTask);
-            Assert.False(Main.wpdraw2.Checked || GangDraw.enable_wponback);
+            Assert.False(Main.gangsterDrawItem.Checked || GangDraw.enable_wponback);
             Assert.False(Emotes.emote_menu.Visible);
 
             domain.Key(Keys.X);
             Assert.Null(Player.CurrentTask);
-            Assert.True(Main.wpdraw2.Checked && GangDraw.enable_wponback);
+            Assert.True(Main.gangsterDrawItem.Checked && GangDraw.enable_wponback);
         }
 
         [Fact]
