@@ -28,7 +28,7 @@ namespace GangModV1
         /// <summary>
         /// This holds the territory zone blips created on joining.
         /// </summary>
-        public static List<Blip> allBlips = new List<Blip>();
+        public static List<Blip> zoneBlips = new List<Blip>();
         public static NativeMenu mainMenu = new NativeMenu("Gang Mod V1", "Manage Your Gang");
         public static NativeCheckboxItem gangsterAimItem;
         public static NativeCheckboxItem gangsterDrawItem;
@@ -69,7 +69,7 @@ namespace GangModV1
         /// <summary>
         /// This holds the join point blip, which is replaced when a gang is joined or left.
         /// </summary>
-        public static List<Blip> GangBlips = new List<Blip>();
+        public static List<Blip> joinBlips = new List<Blip>();
         /// <summary>
         /// When ModDisable is set, the constructor returns before any handler or menu is
         /// registered, so the script does nothing at all.
@@ -86,11 +86,11 @@ namespace GangModV1
             KeyDown += OnKeyDown;
             // This is the join point blip. The marker and the E check in OnTick and OnKeyDown use
             // the same coordinates.
-            Blip b1 = World.CreateBlip(new Vector3(0.4408f, -1824.528f, 29.5366f));
-            b1.Sprite = (BlipSprite)140;
-            b1.Color = (BlipColor)37;
-            b1.Name = "Start - Gang";
-            GangBlips.Add(b1);
+            Blip joinBlip = World.CreateBlip(new Vector3(0.4408f, -1824.528f, 29.5366f));
+            joinBlip.Sprite = (BlipSprite)140;
+            joinBlip.Color = (BlipColor)37;
+            joinBlip.Name = "Start - Gang";
+            joinBlips.Add(joinBlip);
             //create more instructions
             gangsterAimItem = new NativeCheckboxItem("Gangster Aim", "Weapon Draw ( GANG WEAPON HOLD ANIMATION )", false);
             gangsterDrawItem = new NativeCheckboxItem("Gangster Draw", "Weapon Draw ( GANG WEAPON PULL OUT ANIMATION )", false);
@@ -150,7 +150,7 @@ namespace GangModV1
                     VehicleSpawn.vh.Delete();
                     VehicleSpawn.vh = null;
                 }
-                foreach (Blip i in GangBlips)
+                foreach (Blip i in joinBlips)
                 {
                     if (i != null && i.Exists())
                     {
@@ -212,7 +212,7 @@ namespace GangModV1
                 Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, player.RelationshipGroup.Hash, mexicanRelationshipGroup);
                 Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, familyRelationshipGroup, player.RelationshipGroup.Hash);
                 Function.Call(Hash.SET_RELATIONSHIP_BETWEEN_GROUPS, 2, player.RelationshipGroup.Hash, familyRelationshipGroup);
-                foreach (Blip i in allBlips)
+                foreach (Blip i in zoneBlips)
                 {
                     if (i != null && i.Exists())
                     {
@@ -270,17 +270,17 @@ namespace GangModV1
                 respect_families = false;
                 respect_vagos = false;
                 in_gang = false;
-                // The gang lists are emptied only after every blip in them has been deleted.
+                // The blip lists are emptied only after every blip in them has been deleted.
                 // Clearing them first would leave map blips that nothing points to any more.
-                GangBlips.Clear();
-                allBlips.Clear();
+                joinBlips.Clear();
+                zoneBlips.Clear();
                 // The join point blip is recreated so the player can join a gang again, using the
                 // same position as the marker drawn in OnTick.
                 Blip startBlip = World.CreateBlip(new Vector3(0.4408f, -1824.528f, 29.5366f));
                 startBlip.Sprite = (BlipSprite)140;
                 startBlip.Color = (BlipColor)37;
                 startBlip.Name = "Start - Gang";
-                GangBlips.Add(startBlip);
+                joinBlips.Add(startBlip);
                 //count block count of player squad member and turn flag to false so decision player autodecides
                 Ped[] gangmembers = World.GetAllPeds();
                 if (gangmembers == null)
@@ -348,14 +348,14 @@ namespace GangModV1
             respect_ballas = true;
             // The start blip is removed because the player is now in a gang. The Leave Gang item
             // recreates it.
-            foreach (Blip i in GangBlips)
+            foreach (Blip i in joinBlips)
             {
                 if (i != null && i.Exists())
                 {
                     i.Delete();
                 }
             }
-            GangBlips.Clear();
+            joinBlips.Clear();
             // The three zone radii are in world units. The Vagos zone is smaller, at 140 versus
             // 170 for the other two.
             float ballasRadius = 170.0f;
@@ -377,10 +377,10 @@ namespace GangModV1
             VagosZoneBlip.Color = (BlipColor)66;
             VagosZoneBlip.Alpha = 128; // 50% transparency
             VagosZoneBlip.Name = "VAGOS_ZONE";
-            // The zone blips go into allBlips, which the Leave Gang item clears.
-            allBlips.Add(ballasZoneBlip);
-            allBlips.Add(FamiliesZoneBlip);
-            allBlips.Add(VagosZoneBlip);
+            // The zone blips go into zoneBlips, which the Leave Gang item clears.
+            zoneBlips.Add(ballasZoneBlip);
+            zoneBlips.Add(FamiliesZoneBlip);
+            zoneBlips.Add(VagosZoneBlip);
 
             //clears all weapons and gives the starter weapons
             Game.Player.Character.Weapons.RemoveAll();
@@ -436,14 +436,14 @@ namespace GangModV1
             showMarker = false;
             in_gang = true;
             respect_vagos = true;
-            foreach (Blip i in GangBlips)
+            foreach (Blip i in joinBlips)
             {
                 if (i != null && i.Exists())
                 {
                     i.Delete();
                 }
             }
-            GangBlips.Clear();
+            joinBlips.Clear();
             float ballasRadius = 170.0f;
             float FamiliesRadius = 170.0f;
             float VagosRadius = 140.0f;
@@ -462,9 +462,9 @@ namespace GangModV1
             VagosZoneBlip.Color = (BlipColor)66;
             VagosZoneBlip.Alpha = 128; // 50% transparency
             VagosZoneBlip.Name = "VAGOS_ZONE";
-            allBlips.Add(ballasZoneBlip);
-            allBlips.Add(FamiliesZoneBlip);
-            allBlips.Add(VagosZoneBlip);
+            zoneBlips.Add(ballasZoneBlip);
+            zoneBlips.Add(FamiliesZoneBlip);
+            zoneBlips.Add(VagosZoneBlip);
             //clears all weapons and gives the starter weapons
             Game.Player.Character.Weapons.RemoveAll();
             WeaponHash[] starterWeapons = new WeaponHash[]
@@ -514,14 +514,14 @@ namespace GangModV1
             showMarker = false;
             in_gang = true;
             respect_families = true;
-            foreach (Blip i in GangBlips)
+            foreach (Blip i in joinBlips)
             {
                 if (i != null && i.Exists())
                 {
                     i.Delete();
                 }
             }
-            GangBlips.Clear();
+            joinBlips.Clear();
             float ballasRadius = 170.0f;
             float FamiliesRadius = 170.0f;
             float VagosRadius = 140.0f;
@@ -540,9 +540,9 @@ namespace GangModV1
             VagosZoneBlip.Color = (BlipColor)66;
             VagosZoneBlip.Alpha = 128; // 50% transparency
             VagosZoneBlip.Name = "VAGOS_ZONE";
-            allBlips.Add(ballasZoneBlip);
-            allBlips.Add(FamiliesZoneBlip);
-            allBlips.Add(VagosZoneBlip);
+            zoneBlips.Add(ballasZoneBlip);
+            zoneBlips.Add(FamiliesZoneBlip);
+            zoneBlips.Add(VagosZoneBlip);
             //clears all weapons and gives the starter weapons
             Game.Player.Character.Weapons.RemoveAll();
             WeaponHash[] starterWeapons = new WeaponHash[]

@@ -16,7 +16,7 @@ namespace GangModV1.Tests
         {
             Assert.Contains("[ticker] ~b~Gang Mod V1:", Said);
             Assert.Equal("Start - Gang", Assert.Single(GameState.Blips).Name);
-            Assert.Equal(JoinPoint, Main.GangBlips[0].Position);
+            Assert.Equal(JoinPoint, Main.joinBlips[0].Position);
         }
 
         [Fact]
@@ -39,7 +39,7 @@ namespace GangModV1.Tests
             Assert.True(Player.Position.DistanceTo(new Vector3(94.5712f, -1953.054f, 20.7504f)) < 0.1f);
             Assert.False(Player.IsPositionFrozen || Player.IsInvincible);
             Assert.True(Main.in_gang && Main.respect_ballas && GameState.RadarShown && !GameState.ScriptCameraRendering);
-            Assert.Equal(new[] { "BALLAS_ZONE", "FAMILIES_ZONE", "VAGOS_ZONE" }, Main.allBlips.Select(b => b.Name));
+            Assert.Equal(new[] { "BALLAS_ZONE", "FAMILIES_ZONE", "VAGOS_ZONE" }, Main.zoneBlips.Select(b => b.Name));
             Assert.Equal("MiniSMG,Knife,Pistol", string.Join(",", Player.Weapons.Carried));
             int player = Player.RelationshipGroup.Hash;
             Assert.Equal(0, GameState.Relationships[Tuple.Create(player, Group("AMBIENT_GANG_BALLAS"))]);
