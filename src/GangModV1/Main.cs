@@ -18,7 +18,7 @@ namespace GangModV1
 {
     public class Main : GTA.Script
     {
-        public static bool ModDisable = false;  // Added for compatibility
+        public static bool ModDisable = false;
 
         /// <summary>
         /// These are the recruited followers. OnTick gives them follow tasks, and leaving the gang
@@ -65,7 +65,7 @@ namespace GangModV1
         //pool objects to apply  everything and make it useable
         private ObjectPool pool = new ObjectPool();
 
-        private bool IsPlrDie;
+        private bool playerDied;
         /// <summary>
         /// This holds the join point blip, which is replaced when a gang is joined or left.
         /// </summary>
@@ -282,10 +282,10 @@ namespace GangModV1
                 startBlip.Name = "Start - Gang";
                 joinBlips.Add(startBlip);
                 //count block count of player squad member and turn flag to false so decision player autodecides
-                Ped[] gangmembers = World.GetAllPeds();
-                if (gangmembers == null)
+                Ped[] allPeds = World.GetAllPeds();
+                if (allPeds == null)
                 { return; }
-                foreach (Ped ped in gangmembers)
+                foreach (Ped ped in allPeds)
                 {
                     //If there's no ped then go to the next spot
                     if (ped == null || !ped.Exists() || ped.IsDead || (ped == Game.Player.Character))
@@ -585,15 +585,15 @@ namespace GangModV1
                 return;
 
             //On Death Screen Fadein And Telling No Other Peds Died
-            if (Game.Player.Character.IsDead && in_gang == true && IsPlrDie == false)
+            if (Game.Player.Character.IsDead && in_gang == true && playerDied == false)
             {
-                IsPlrDie = true;
+                playerDied = true;
             }
-            if (IsPlrDie && (Screen.IsFadedOut || Screen.IsFadingOut))
+            if (playerDied && (Screen.IsFadedOut || Screen.IsFadingOut))
             {
                 // Fading in here keeps the death screen from staying black.
                 Screen.FadeIn(2000);
-                IsPlrDie = false;
+                playerDied = false;
             }
             //Respects And All
             if (respect_ballas == true && in_gang == true)
@@ -622,8 +622,8 @@ namespace GangModV1
                     int pedrelationship = ped.RelationshipGroup.Hash;
                     // Guard dogs use their own relationship group. Any that end up fighting the
                     // player are sent off wandering, so joining a gang never turns them hostile.
-                    int DOGdelationship = Function.Call<int>(Hash.GET_HASH_KEY, "GUARD_DOG");
-                    if (pedrelationship == DOGdelationship)
+                    int dogrelationship = Function.Call<int>(Hash.GET_HASH_KEY, "GUARD_DOG");
+                    if (pedrelationship == dogrelationship)
                     {
                         if (ped.IsInCombatAgainst(player))
                         {
@@ -680,11 +680,11 @@ namespace GangModV1
                     // Status of the task with this hash. The follow re-issue below fires only when
                     // the status is 1 or 3 and the member is standing still, out of combat, not
                     // fleeing and on foot, and only while the follow checkbox is checked.
-                    int vehicle_state = Function.Call<int>(Hash.GET_SCRIPT_TASK_STATUS, buddy, 2166240316u);
-                    bool velocity = buddy.Velocity.Length() < 0.1f && !buddy.IsInCombat && !buddy.IsFleeing && !buddy.IsInVehicle() ? true : false;
+                    int task_status = Function.Call<int>(Hash.GET_SCRIPT_TASK_STATUS, buddy, 2166240316u);
+                    bool idle = buddy.Velocity.Length() < 0.1f && !buddy.IsInCombat && !buddy.IsFleeing && !buddy.IsInVehicle();
                     // The single & and | operators evaluate both sides. The result is the same as
                     // with && and ||, since every operand is a plain bool with no side effects.
-                    if ((((vehicle_state == 3) & velocity && Recruited1.followcheck.Checked) | ((vehicle_state == 1) & velocity && Recruited1.followcheck.Checked)))
+                    if ((((task_status == 3) & idle && Recruited1.followcheck.Checked) | ((task_status == 1) & idle && Recruited1.followcheck.Checked)))
                     {
                         // This leaves the whole loop, not just this member. Members later in the
                         // list get no follow task on this tick.
