@@ -12,7 +12,7 @@ using GTA.Metadata;
 namespace GangModV1
 {
     /// <summary>
-    /// Gang and character picker: mainMenu lists the gangs, and mainMenu2 lets the player cycle
+    /// Gang and character picker: mainMenu lists the gangs, and characterMenu lets the player cycle
     /// that gang's models and then start as the chosen one.
     /// </summary>
     public class CharacterChoice : Script
@@ -26,8 +26,8 @@ namespace GangModV1
         string[] vagos_models = { "g_m_y_mexgoon_01", "g_m_y_mexgoon_03", "g_m_y_mexgoon_02" };
         public static NativeMenu mainMenu;
         LemonUI.ObjectPool pool;
-        public static NativeMenu mainMenu2;
-        bool EnableMenu2 = false;
+        public static NativeMenu characterMenu;
+        bool EnableCharacterMenu = false;
         /// <summary>
         /// Shared by all three gangs. The first preview comes from index++, so from 0 it shows
         /// model 1, not model 0. Back resets it to 0.
@@ -53,12 +53,12 @@ namespace GangModV1
             mainMenu.Banner.Color = System.Drawing.Color.DarkCyan;
             mainMenu.BannerText.Color = System.Drawing.Color.White;
 
-            mainMenu2 = new LemonUI.Menus.NativeMenu("Gang Mod V1", "Change Character");
-            mainMenu2.Banner.Color = System.Drawing.Color.DarkCyan;
-            mainMenu2.BannerText.Color = System.Drawing.Color.White;
+            characterMenu = new LemonUI.Menus.NativeMenu("Gang Mod V1", "Change Character");
+            characterMenu.Banner.Color = System.Drawing.Color.DarkCyan;
+            characterMenu.BannerText.Color = System.Drawing.Color.White;
 
             pool.Add(mainMenu);
-            pool.Add(mainMenu2);
+            pool.Add(characterMenu);
 
             NativeItem ballas = new NativeItem("~p~Ballas Gang");
             NativeItem vagos = new NativeItem("~y~Vagos Gang");
@@ -80,11 +80,11 @@ namespace GangModV1
                     index = 0;
                 }
 
-                Model taskmodel1 = new Model(ballas_models[index]);
+                Model model = new Model(ballas_models[index]);
                 // Request only asks for the model to load and does not wait for it.
-                taskmodel1.Request();
+                model.Request();
 
-                currentPed = World.CreatePed(taskmodel1, spawnPos, 220.6225f);
+                currentPed = World.CreatePed(model, spawnPos, 220.6225f);
                 // Keeps the preview ped from reacting to world events while it is on show.
                 currentPed.BlockPermanentEvents = true;
             };
@@ -100,12 +100,12 @@ namespace GangModV1
 
                 // Close menus
                 EnableMenu = false;
-                EnableMenu2 = false;
+                EnableCharacterMenu = false;
                 mainMenu.Visible = false;
-                mainMenu2.Visible = false;
+                characterMenu.Visible = false;
 
                 // Clear any remaining menu items
-                mainMenu2.Items.Clear();
+                characterMenu.Items.Clear();
 
                 // Lets the ped react normally again before it becomes the player.
                 currentPed.BlockPermanentEvents = false;
@@ -166,10 +166,10 @@ namespace GangModV1
                     index = 0;
                 }
 
-                Model taskmodel1 = new Model(vagos_models[index]);
-                taskmodel1.Request();
+                Model model = new Model(vagos_models[index]);
+                model.Request();
 
-                currentPed = World.CreatePed(taskmodel1, spawnPos, 220.6225f);
+                currentPed = World.CreatePed(model, spawnPos, 220.6225f);
                 currentPed.BlockPermanentEvents = true;
             };
             // Same swap order as the Ballas Start; only the spawn spot, heading and
@@ -185,12 +185,12 @@ namespace GangModV1
 
                 // Close menus
                 EnableMenu = false;
-                EnableMenu2 = false;
+                EnableCharacterMenu = false;
                 mainMenu.Visible = false;
-                mainMenu2.Visible = false;
+                characterMenu.Visible = false;
 
                 // Clear any remaining menu items
-                mainMenu2.Items.Clear();
+                characterMenu.Items.Clear();
 
                 currentPed.BlockPermanentEvents = false;
 
@@ -241,10 +241,10 @@ namespace GangModV1
                     index = 0;
                 }
 
-                Model taskmodel1 = new Model(fam_models[index]);
-                taskmodel1.Request();
+                Model model = new Model(fam_models[index]);
+                model.Request();
 
-                currentPed = World.CreatePed(taskmodel1, spawnPos, 220.6225f);
+                currentPed = World.CreatePed(model, spawnPos, 220.6225f);
                 currentPed.BlockPermanentEvents = true;
             };
             // Same swap order as the Ballas Start, ending in Main.FamiliesStart.
@@ -260,12 +260,12 @@ namespace GangModV1
 
                 // Close menus
                 EnableMenu = false;
-                EnableMenu2 = false;
+                EnableCharacterMenu = false;
                 mainMenu.Visible = false;
-                mainMenu2.Visible = false;
+                characterMenu.Visible = false;
 
                 // Clear any remaining menu items
-                mainMenu2.Items.Clear();
+                characterMenu.Items.Clear();
 
                 currentPed.BlockPermanentEvents = false;
 
@@ -304,19 +304,19 @@ namespace GangModV1
             };
             NativeItem back = new NativeItem("~r~Back");
 
-            // Fills mainMenu2 with this gang's items each time; Back clears them, so the items do
+            // Fills characterMenu with this gang's items each time; Back clears them, so the items do
             // not pile up.
             ballas.Activated += (sender, e) =>
             {
                 // EnableMenu is cleared here because OnTick would otherwise make mainMenu visible
                 // again on the next frame.
                 EnableMenu = false;
-                EnableMenu2 = true;
+                EnableCharacterMenu = true;
                 mainMenu.Visible = false;
-                mainMenu2.Visible = true;
-                mainMenu2.Add(ballas_crt);
-                mainMenu2.Add(ballas_st);
-                mainMenu2.Add(back);
+                characterMenu.Visible = true;
+                characterMenu.Add(ballas_crt);
+                characterMenu.Add(ballas_st);
+                characterMenu.Add(back);
                 index++;
 
                 if (index >= (ballas_models.Length))
@@ -324,21 +324,21 @@ namespace GangModV1
                     index = 0;
                 }
 
-                Model taskmodel1 = new Model(ballas_models[index]);
-                taskmodel1.Request();
+                Model model = new Model(ballas_models[index]);
+                model.Request();
 
-                currentPed = World.CreatePed(taskmodel1, spawnPos, 220.6225f);
+                currentPed = World.CreatePed(model, spawnPos, 220.6225f);
                 currentPed.BlockPermanentEvents = true;
             };
             vagos.Activated += (sender, e) =>
             {
                 EnableMenu = false;
-                EnableMenu2 = true;
+                EnableCharacterMenu = true;
                 mainMenu.Visible = false;
-                mainMenu2.Visible = true;
-                mainMenu2.Add(vagos_crt);
-                mainMenu2.Add(vagos_st);
-                mainMenu2.Add(back);
+                characterMenu.Visible = true;
+                characterMenu.Add(vagos_crt);
+                characterMenu.Add(vagos_st);
+                characterMenu.Add(back);
                 index++;
 
                 if (index >= (vagos_models.Length))
@@ -346,21 +346,21 @@ namespace GangModV1
                     index = 0;
                 }
 
-                Model taskmodel1 = new Model(vagos_models[index]);
-                taskmodel1.Request();
+                Model model = new Model(vagos_models[index]);
+                model.Request();
 
-                currentPed = World.CreatePed(taskmodel1, spawnPos, 220.6225f);
+                currentPed = World.CreatePed(model, spawnPos, 220.6225f);
                 currentPed.BlockPermanentEvents = true;
             };
             families.Activated += (sender, e) =>
             {
                 EnableMenu = false;
-                EnableMenu2 = true;
+                EnableCharacterMenu = true;
                 mainMenu.Visible = false;
-                mainMenu2.Visible = true;
-                mainMenu2.Add(families_crt);
-                mainMenu2.Add(families_st);
-                mainMenu2.Add(back);
+                characterMenu.Visible = true;
+                characterMenu.Add(families_crt);
+                characterMenu.Add(families_st);
+                characterMenu.Add(back);
                 index++;
 
                 if (index >= (fam_models.Length))
@@ -368,10 +368,10 @@ namespace GangModV1
                     index = 0;
                 }
 
-                Model taskmodel1 = new Model(fam_models[index]);
-                taskmodel1.Request();
+                Model model = new Model(fam_models[index]);
+                model.Request();
 
-                currentPed = World.CreatePed(taskmodel1, spawnPos, 220.6225f);
+                currentPed = World.CreatePed(model, spawnPos, 220.6225f);
                 currentPed.BlockPermanentEvents = true;
             };
 
@@ -380,7 +380,7 @@ namespace GangModV1
             exit.Activated += (sender, e) =>
             {
                 EnableMenu = false;
-                EnableMenu2 = false;
+                EnableCharacterMenu = false;
                 mainMenu.Visible = false;
 
 
@@ -406,7 +406,7 @@ namespace GangModV1
                 if (menuCam != null)
                     menuCam.Delete();
             };
-            // Clears this gang's items so another gang can fill mainMenu2, and EnableMenu brings
+            // Clears this gang's items so another gang can fill characterMenu, and EnableMenu brings
             // mainMenu back on the next tick.
             back.Activated += (sender, e) =>
             {
@@ -418,11 +418,11 @@ namespace GangModV1
                 if (currentPed != null)
                     currentPed.Delete();
 
-                mainMenu2.Visible = false;
-                EnableMenu2 = false;
+                characterMenu.Visible = false;
+                EnableCharacterMenu = false;
                 EnableMenu = true;
 
-                mainMenu2.Items.Clear();
+                characterMenu.Items.Clear();
                 
             };
             mainMenu.Add(ballas);
@@ -459,9 +459,9 @@ namespace GangModV1
             {
                 mainMenu.Visible = true;
             }
-            if (!mainMenu2.Visible && EnableMenu2)
+            if (!characterMenu.Visible && EnableCharacterMenu)
             {
-                mainMenu2.Visible = true;
+                characterMenu.Visible = true;
             }
         }
     }

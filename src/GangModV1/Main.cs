@@ -716,7 +716,7 @@ namespace GangModV1
                 // checks for E. It is hidden while the selection menu is open.
                 if (Game.Player.Character.Position.DistanceTo(markerPosition) < 1.0)
                 {
-                    if (CharacterChoice.mainMenu.Visible == false && CharacterChoice.mainMenu2.Visible == false)
+                    if (CharacterChoice.mainMenu.Visible == false && CharacterChoice.characterMenu.Visible == false)
                         Screen.ShowHelpText("Press ~INPUT_CONTEXT~ To Enter", -1, true, false);
                 }
             }
@@ -741,7 +741,7 @@ namespace GangModV1
 
             // E opens gang selection only when the player is outside a gang, within 1 m of the
             // start point, and the selection menu is not already shown.
-            if (e.KeyCode == Keys.E && CharacterChoice.mainMenu.Visible == false && CharacterChoice.mainMenu2.Visible == false && in_gang == false)
+            if (e.KeyCode == Keys.E && CharacterChoice.mainMenu.Visible == false && CharacterChoice.characterMenu.Visible == false && in_gang == false)
             {
                 Vector3 markerPosition = new Vector3(0.4408f, -1824.528f, 29.5366f);
                 if (Game.Player.Character.Position.DistanceTo(markerPosition) < 1.0)
