@@ -127,7 +127,7 @@ namespace GangModV1
             {
                 // The player cannot leave during either mission type, because the cleanup below
                 // deletes mission peds and vehicles that a running mission still depends on.
-                if (Mission.already)
+                if (Mission.running)
                 {
                     Notification.PostTicker("~r~You are currently in mission" + "\nyou can't leave gang while in mission", true, true);
                     return;
@@ -164,7 +164,7 @@ namespace GangModV1
                         i.Delete();
                     }
                 }
-                foreach (Vehicle i in Mission.vhs)
+                foreach (Vehicle i in Mission.policeCars)
                 {
                     if (i != null && i.Exists())
                     {
@@ -178,19 +178,19 @@ namespace GangModV1
                         i.Delete();
                     }
                 }
-                // Mission.m1 and Mission.npc are deleted through their attached blips without an
+                // Mission.boss and Mission.npc are deleted through their attached blips without an
                 // existence check, so both are expected to still carry a blip here.
-                if (Mission.m1 != null)
+                if (Mission.boss != null)
                 {
-                    Mission.m1.AttachedBlip.Delete();
-                    Mission.m1.Delete();
+                    Mission.boss.AttachedBlip.Delete();
+                    Mission.boss.Delete();
                 }
                 if (Mission.npc != null)
                 {
                     Mission.npc.AttachedBlip.Delete();
                     Mission.npc.Delete();
                 }
-                foreach (Ped i in Mission.homeis)
+                foreach (Ped i in Mission.homies)
                 {
                     if (i != null && i.Exists() && i.AttachedBlip != null && i.AttachedBlip.Exists())
                     {

@@ -9,18 +9,18 @@ using Screen = GTA.UI.Screen;
 namespace GangModV1
 {
     /// <summary>
-    /// The gang contact and its mission: take out a rival boss (m1) and his managers while the
+    /// The gang contact and its mission: take out a rival boss and his managers while the
     /// police close in. A pass starts the LSPD riot.
     /// </summary>
     public class Mission : Script
     {
-        public static bool already = false;
+        public static bool running = false;
         public static Ped npc;
-        public static Ped m1;
+        public static Ped boss;
         public static List<Ped> cops = new List<Ped>();
         public static List<Ped> managers = new List<Ped>();
-        public static List<Ped> homeis = new List<Ped>();
-        public static List<Vehicle> vhs = new List<Vehicle>();
+        public static List<Ped> homies = new List<Ped>();
+        public static List<Vehicle> policeCars = new List<Vehicle>();
 
         public Mission()
         {
@@ -60,7 +60,7 @@ namespace GangModV1
         {
             if (e.KeyCode != Keys.E || !AtContact())
                 return;
-            if (already || LS_FactionWarfare.RiotingMission.IsMissionPlaying)
+            if (running || LS_FactionWarfare.RiotingMission.IsMissionPlaying)
             {
                 Notification.PostTicker("~r~A mission is already running", true, true);
                 return;
@@ -74,7 +74,7 @@ namespace GangModV1
         /// </summary>
         static void StartMission()
         {
-            already = true;
+            running = true;
             Notification.PostTicker("~y~MISSION~w~\n\nTake out the ~r~rival boss~w~ and his managers", true, true);
             Ped player = Game.Player.Character;
             List<Model> rivals = Main.respect_ballas ? Main.famPedModels : Main.ballasPedModels;
@@ -86,8 +86,8 @@ namespace GangModV1
             Vector3[] police_spawnpos = { new Vector3(226.3f, -1784.6f, 28.6f), new Vector3(252.7f, -1760.8f, 28.7f) };
             float[] police_heading = { 320.5f, 130.1f };
 
-            m1 = World.CreatePed(rivals[0], spot[0], heading[0]);
-            Blip target = m1.AddBlip();
+            boss = World.CreatePed(rivals[0], spot[0], heading[0]);
+            Blip target = boss.AddBlip();
             target.Color = BlipColor.Red;
             target.Name = "Target";
             for (int i = 1; i < spot.Length; i++)
@@ -101,7 +101,7 @@ namespace GangModV1
             {
                 Vehicle police = World.CreateVehicle(VehicleHash.Police, police_spawnpos[i], police_heading[i]);
                 police.IsSirenActive = true;
-                vhs.Add(police);
+                policeCars.Add(police);
                 Ped cop = police.CreatePedOnSeat(VehicleSeat.Driver, PedHash.Cop01SMY);
                 cop.Weapons.Give(WeaponHash.Pistol, 200, true, true);
                 cop.Task.LeaveVehicle();
@@ -116,7 +116,7 @@ namespace GangModV1
                 Blip blip = homie.AddBlip();
                 blip.Color = BlipColor.Green;
                 blip.Name = "Homie";
-                homeis.Add(homie);
+                homies.Add(homie);
             }
         }
 
@@ -138,9 +138,9 @@ namespace GangModV1
         static void EndMission(bool passed)
         {
             Notification.PostTicker(passed ? "~g~Mission passed" : "~r~Mission failed", true, true);
-            m1.AttachedBlip?.Delete();
-            m1.MarkAsNoLongerNeeded();
-            foreach (Ped homie in homeis)
+            boss.AttachedBlip?.Delete();
+            boss.MarkAsNoLongerNeeded();
+            foreach (Ped homie in homies)
             {
                 homie.AttachedBlip?.Delete();
                 homie.LeaveGroup();
@@ -148,31 +148,31 @@ namespace GangModV1
             var spawned = new List<Entity>();
             spawned.AddRange(managers);
             spawned.AddRange(cops);
-            spawned.AddRange(homeis);
-            spawned.AddRange(vhs);
+            spawned.AddRange(homies);
+            spawned.AddRange(policeCars);
             foreach (Entity entity in spawned)
                 entity.MarkAsNoLongerNeeded();
             managers.Clear();
             cops.Clear();
-            homeis.Clear();
-            vhs.Clear();
-            m1 = null;
-            already = false;
+            homies.Clear();
+            policeCars.Clear();
+            boss = null;
+            running = false;
             if (passed)
                 LS_FactionWarfare.RiotingMission.StartRioting();
         }
 
         private void OnTick(object sender, EventArgs e)
         {
-            if (!already && AtContact())
+            if (!running && AtContact())
                 Screen.ShowHelpText("Press ~INPUT_CONTEXT~ To Start Mission", -1, true, false);
-            if (!already || m1 == null)
+            if (!running || boss == null)
                 return;
             Prune(managers);
             Prune(cops);
             if (Game.Player.Character.IsDead)
                 EndMission(false);
-            else if ((!m1.Exists() || m1.IsDead) && managers.Count == 0)
+            else if ((!boss.Exists() || boss.IsDead) && managers.Count == 0)
                 EndMission(true);
         }
     }

@@ -24,7 +24,7 @@ namespace LS_FactionWarfare
         
 
         /// <summary>
-        /// Set only by StartRioting; cleared together with GangModV1.Mission.already when the last
+        /// Set only by StartRioting; cleared together with GangModV1.Mission.running when the last
         /// officer is gone.
         /// </summary>
         public static bool IsMissionPlaying = false;
@@ -77,7 +77,7 @@ namespace LS_FactionWarfare
             IsMissionPlaying = true;
             // OnTick's end check needs this flag as well as IsMissionPlaying, so both must be set
             // before any officer can be counted as dead.
-            GangModV1.Mission.already = true;
+            GangModV1.Mission.running = true;
             // Shared index into the parallel position and heading arrays; it has to go back to 0
             // before each new loop.
             int delay = 0;
@@ -230,7 +230,7 @@ namespace LS_FactionWarfare
                 }
             }
             // mission end
-            if (COPS.Count <= 0 && GangModV1.Mission.already && IsMissionPlaying)
+            if (COPS.Count <= 0 && GangModV1.Mission.running && IsMissionPlaying)
             {
                 // Only reached when both flags are set and the list is empty, so the message shows
                 // once per mission.
@@ -244,7 +244,7 @@ namespace LS_FactionWarfare
                     van.MarkAsNoLongerNeeded();
                 }
                 VANS.Clear();
-                GangModV1.Mission.already = false;
+                GangModV1.Mission.running = false;
                 IsMissionPlaying = false;
             }
         }

@@ -122,7 +122,7 @@ namespace GangModV1.Tests
         public void LeaveGangIsRefusedDuringAMission()
         {
             Join();
-            Mission.already = true;
+            Mission.running = true;
             domain.Key(GangModConfigFile.menu_key);
             Choose(4);
             Assert.Contains("[ticker] ~r~You are currently in mission", Said);

@@ -21,7 +21,7 @@ namespace GangModV1.Tests
 
         void Pass()
         {
-            Mission.m1.Health = 0;
+            Mission.boss.Health = 0;
             Mission.managers.ForEach(m => m.Health = 0);
             domain.Frame();
         }
@@ -31,13 +31,13 @@ namespace GangModV1.Tests
         {
             StartAtContact();
             Assert.Contains("[help] Press ~INPUT_CONTEXT~ To Start Mission", Said);
-            Assert.True(Mission.already);
-            Assert.Equal("Target", Mission.m1.AttachedBlip.Name);
+            Assert.True(Mission.running);
+            Assert.Equal("Target", Mission.boss.AttachedBlip.Name);
             Assert.Equal(3, Mission.managers.Count);
             Assert.All(Mission.managers, m => Assert.True(m.IsInCombatAgainst(Player)));
-            Assert.Equal(2, Mission.vhs.Count(v => v.IsSirenActive));
+            Assert.Equal(2, Mission.policeCars.Count(v => v.IsSirenActive));
             Assert.Equal(2, Mission.cops.Count(c => c.IsInCombatAgainst(Player) && !c.IsInVehicle()));
-            Assert.Equal(2, Mission.homeis.Count(h => h.PedGroup == Player.PedGroup && h.AttachedBlip != null));
+            Assert.Equal(2, Mission.homies.Count(h => h.PedGroup == Player.PedGroup && h.AttachedBlip != null));
         }
 
         [Fact]
@@ -48,14 +48,14 @@ namespace GangModV1.Tests
             manager.Health = 0;
             domain.Frame();
             Assert.DoesNotContain(manager, Mission.managers);
-            Assert.True(Mission.already && Mission.m1 != null);
+            Assert.True(Mission.running && Mission.boss != null);
 
             Pass();
             Assert.Contains("[ticker] ~g~Mission passed", Said);
-            Assert.Null(Mission.m1);
-            Assert.Empty(Mission.managers.Concat(Mission.cops).Concat(Mission.homeis));
-            Assert.Empty(Mission.vhs);
-            Assert.True(Mission.already && RiotingMission.IsMissionPlaying);
+            Assert.Null(Mission.boss);
+            Assert.Empty(Mission.managers.Concat(Mission.cops).Concat(Mission.homies));
+            Assert.Empty(Mission.policeCars);
+            Assert.True(Mission.running && RiotingMission.IsMissionPlaying);
             Assert.Equal(21, RiotingMission.COPS.Count(c => c.AttachedBlip != null));
 
             RiotingMission.COPS[3].Task.Combat(Player);
@@ -71,7 +71,7 @@ namespace GangModV1.Tests
             RiotingMission.COPS.Add(null); // a spawn that gave no ped
             domain.Frame();
             Assert.Contains("[ticker] ~g~Riot ended, lspd has been deafeted", Said);
-            Assert.False(Mission.already || RiotingMission.IsMissionPlaying);
+            Assert.False(Mission.running || RiotingMission.IsMissionPlaying);
             Assert.DoesNotContain(vans, v => v.IsPersistent);
         }
 
@@ -79,11 +79,11 @@ namespace GangModV1.Tests
         public void ThePlayersDeathFailsTheMission()
         {
             StartAtContact();
-            Ped homie = Mission.homeis[0];
+            Ped homie = Mission.homies[0];
             Player.Health = 0;
             domain.Frame();
             Assert.Contains("[ticker] ~r~Mission failed", Said);
-            Assert.False(Mission.already || RiotingMission.IsMissionPlaying);
+            Assert.False(Mission.running || RiotingMission.IsMissionPlaying);
             Assert.True(homie.PedGroup == null && !homie.IsPersistent);
         }
     }
