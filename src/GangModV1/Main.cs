@@ -114,7 +114,7 @@ namespace GangModV1
             {
                 //go to homies menu
                 mainMenu.Visible = false;
-                Recruited1.Rcs.Visible = true;
+                Recruited1.homies_menu.Visible = true;
             };
             emotesItem.Activated += (sender, e) =>
             {

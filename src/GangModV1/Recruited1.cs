@@ -15,15 +15,15 @@ namespace GangModV1
     /// </summary>
     public class Recruited1 : Script
     {
-        public static NativeMenu Rcs = new NativeMenu("Homies", "Control Homies");
+        public static NativeMenu homies_menu = new NativeMenu("Homies", "Control Homies");
         public static NativeCheckboxItem followcheck = new NativeCheckboxItem("Follow Me", true);
 
         LemonUI.ObjectPool pool = new LemonUI.ObjectPool();
 
         public Recruited1()
         {
-            pool.Add(Rcs);
-            Rcs.Add(followcheck);
+            pool.Add(homies_menu);
+            homies_menu.Add(followcheck);
             // Unchecked, the recruits stop where they are; Main only re-issues follow tasks while
             // it is checked.
             followcheck.CheckboxChanged += (sender, e) =>
@@ -42,14 +42,14 @@ namespace GangModV1
         {
             pool.Process();
 
-            // As with the emote menu, Rcs wins when both menus are visible.
-            if (Rcs.Visible)
+            // As with the emote menu, homies_menu wins when both menus are visible.
+            if (homies_menu.Visible)
             {
                 Main.mainMenu.Visible = false;
             }
             else if (Main.mainMenu.Visible)
             {
-                Rcs.Visible = false;
+                homies_menu.Visible = false;
             }
         }
 
