@@ -80,12 +80,12 @@ namespace LS_FactionWarfare
             GangModV1.Mission.running = true;
             // Shared index into the parallel position and heading arrays; it has to go back to 0
             // before each new loop.
-            int delay = 0;
+            int index = 0;
             
 
             start_blip = World.CreateBlip(new Vector3(428.0209f, -979.4888f, 30.71015f));
             start_blip.Sprite = (BlipSprite)429;
-            start_blip.Color = (BlipColor)1;
+            start_blip.Color = BlipColor.Red;
             start_blip.Name = "~r~RIOTING - ~b~LSPD";
 
             Vector3[] lspd_cop_spawnpos = { new Vector3(385.8118f, -995.9259f, 42.91814f),
@@ -100,15 +100,15 @@ namespace LS_FactionWarfare
 
             foreach (var i in lspd_cop_spawnpos)
             {
-                // Uses delay instead of the loop variable, so the index has to match the array
+                // Uses index instead of the loop variable, so it has to follow the array
                 // order.
-                Ped cop = World.CreatePed(PedHash.Swat01SMY, lspd_cop_spawnpos[delay], 0);
+                Ped cop = World.CreatePed(PedHash.Swat01SMY, lspd_cop_spawnpos[index], 0);
                 COPS.Add(cop);
                 cop.Weapons.Give(WeaponHash.AssaultRifle, 800, false, false);
-                delay++;
+                index++;
             }
             // Weapons are selected in a second pass, after all officers are given their rifles.
-            delay = 0;
+            index = 0;
             foreach (var cp in COPS)
             {
                 cp.Weapons.Select(WeaponHash.AssaultRifle);
@@ -130,7 +130,7 @@ namespace LS_FactionWarfare
 
                 // Vans spawn with sirens on, and each driver is ordered out at once so the vans
                 // only serve as cover.
-                Vehicle police = World.CreateVehicle(VehicleHash.Riot, lspd_veh_spawnpos[delay], heading[delay]);
+                Vehicle police = World.CreateVehicle(VehicleHash.Riot, lspd_veh_spawnpos[index], heading[index]);
                 police.IsSirenActive = true;
                 VANS.Add(police);
                         
@@ -140,27 +140,27 @@ namespace LS_FactionWarfare
                 cop.Weapons.Give(WeaponHash.AssaultRifle, 800, false, false);
                
                 cop.Task.LeaveVehicle();
-                delay++;
+                index++;
             }
-            // Resets delay for the sniper arrays, which hold 5 entries each.
-            delay = 0;
+            // Resets index for the sniper arrays, which hold 5 entries each.
+            index = 0;
 
-            Vector3 [] lspd_cop_spawnpos2 = { new Vector3(426.0382f, -1000.503f, 43.69163f),
+            Vector3 [] lspd_sniper_spawnpos = { new Vector3(426.0382f, -1000.503f, 43.69163f),
                 new Vector3(425.8491f, -989.5192f, 43.69165f),
                 new Vector3(430.5198f, -971.4564f, 43.69165f),
                 new Vector3(459.3458f, -1021.307f, 41.00807f),
                 new Vector3(466.3008f, -1021.315f, 41.00807f) };
-            // Parallel to lspd_cop_spawnpos2; each entry is the heading for the position at the
+            // Parallel to lspd_sniper_spawnpos; each entry is the heading for the position at the
             // same index.
-            float[] heading2 = { 138.8832f, 46.61458f, 43.15647f, 134.3175f, 233.6864f };
+            float[] sniper_heading = { 138.8832f, 46.61458f, 43.15647f, 134.3175f, 233.6864f };
 
-            foreach (var i in lspd_cop_spawnpos2)
+            foreach (var i in lspd_sniper_spawnpos)
             {
-                Ped cop = World.CreatePed(PedHash.Swat01SMY, lspd_cop_spawnpos2[delay], heading2[delay]);
+                Ped cop = World.CreatePed(PedHash.Swat01SMY, lspd_sniper_spawnpos[index], sniper_heading[index]);
                 COPS.Add(cop);
                 cop.Weapons.Give(WeaponHash.HeavySniperMk2, 800, false, false);
                 Function.Call(Hash.TASK_START_SCENARIO_IN_PLACE, cop, "WORLD_HUMAN_BINOCULARS", 0, true);
-                delay++;
+                index++;
             }
 
             // Runs after all three spawn loops, so every officer, drivers and snipers included,
