@@ -33,68 +33,68 @@ namespace GangModV1 {
                 // checked first, then ballas, then vagos.
                 if (Main.respect_families && Main.in_gang) {
                     Vector3 spawn = new Vector3(-178.2943f, -1629.669f, 33.1786f);
-                    var hash = new Model(VehicleHash.Voodoo);
-                    hash.Request();
+                    var model = new Model(VehicleHash.Voodoo);
+                    model.Request();
                     // Yield lets the game keep running frames while the model streams in. Only
                     // this script waits.
-                    while (!hash.IsLoaded) {
+                    while (!model.IsLoaded) {
                         Script.Yield();
                     }
-                    Vehicle fhs = World.CreateVehicle(hash, spawn, 359.9075f);
+                    Vehicle familiesCar = World.CreateVehicle(model, spawn, 359.9075f);
                     // If creation fails, vh stays null and the spawn is retried on the next tick.
-                    if (fhs != null && fhs.Exists()) {
-                        fhs.Mods.PrimaryColor = VehicleColor.Green;
-                        fhs.Mods.SecondaryColor = VehicleColor.Green;
-                        var blip = fhs.AddBlip();
+                    if (familiesCar != null && familiesCar.Exists()) {
+                        familiesCar.Mods.PrimaryColor = VehicleColor.Green;
+                        familiesCar.Mods.SecondaryColor = VehicleColor.Green;
+                        var blip = familiesCar.AddBlip();
                         blip.Sprite = BlipSprite.PersonalVehicleCar;
                         blip.Color = BlipColor.Green;
                         blip.Scale = 1.0f;
                         blip.Name = "Vehicle";
-                        vh = fhs;
+                        vh = familiesCar;
                     }
                     // The model is released once the car exists or creation has failed. The
                     // spawned car does not depend on it.
-                    hash.MarkAsNoLongerNeeded();
+                    model.MarkAsNoLongerNeeded();
                 }
                 else if (Main.respect_ballas && Main.in_gang) {
                     Vector3 spawn = new Vector3(91.4093f, -1964.629f, 20.7475f);
-                    var hash = new Model(VehicleHash.Chino2);
-                    hash.Request();
-                    while (!hash.IsLoaded) {
+                    var model = new Model(VehicleHash.Chino2);
+                    model.Request();
+                    while (!model.IsLoaded) {
                         Script.Yield();
                     }
-                    Vehicle blas = World.CreateVehicle(hash, spawn, 319.0319f);
-                    if (blas != null && blas.Exists()) {
-                        blas.Mods.PrimaryColor = VehicleColor.MattePurple;
-                        blas.Mods.SecondaryColor = VehicleColor.MattePurple;
-                        var blip = blas.AddBlip();
+                    Vehicle ballasCar = World.CreateVehicle(model, spawn, 319.0319f);
+                    if (ballasCar != null && ballasCar.Exists()) {
+                        ballasCar.Mods.PrimaryColor = VehicleColor.MattePurple;
+                        ballasCar.Mods.SecondaryColor = VehicleColor.MattePurple;
+                        var blip = ballasCar.AddBlip();
                         blip.Sprite = BlipSprite.PersonalVehicleCar;
                         blip.Color = BlipColor.Purple;
                         blip.Scale = 1.0f;
                         blip.Name = "Vehicle";
-                        vh = blas;
+                        vh = ballasCar;
                     }
-                    hash.MarkAsNoLongerNeeded();
+                    model.MarkAsNoLongerNeeded();
                 }
                 else if (Main.respect_vagos && Main.in_gang) {
                     Vector3 spawn = new Vector3(285.3172f, -1984.262f, 21.173f);
-                    var hash = new Model(VehicleHash.Chino2);
-                    hash.Request();
-                    while (!hash.IsLoaded) {
+                    var model = new Model(VehicleHash.Chino2);
+                    model.Request();
+                    while (!model.IsLoaded) {
                         Script.Yield();
                     }
-                    Vehicle vgs = World.CreateVehicle(hash, spawn, 222.433f);
-                    if (vgs != null && vgs.Exists()) {
-                        vgs.Mods.PrimaryColor = VehicleColor.MatteYellow;
-                        vgs.Mods.SecondaryColor = VehicleColor.MatteYellow; 
-                        var blip = vgs.AddBlip();
+                    Vehicle vagosCar = World.CreateVehicle(model, spawn, 222.433f);
+                    if (vagosCar != null && vagosCar.Exists()) {
+                        vagosCar.Mods.PrimaryColor = VehicleColor.MatteYellow;
+                        vagosCar.Mods.SecondaryColor = VehicleColor.MatteYellow; 
+                        var blip = vagosCar.AddBlip();
                         blip.Sprite = BlipSprite.PersonalVehicleCar;
                         blip.Color = BlipColor.Yellow;
                         blip.Scale = 1.0f;
                         blip.Name = "Vehicle";
-                        vh = vgs;
+                        vh = vagosCar;
                     }
-                    hash.MarkAsNoLongerNeeded();
+                    model.MarkAsNoLongerNeeded();
                 }
             }
             if (vh != null && vh.Exists()) {
